@@ -2,16 +2,16 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The handlers are private and have no callers in this class.
+/// The handlers are public, so a Button's onClick in the scene can reach them.
 /// </summary>
 public class ButtonHandler : MonoBehaviour
 {
-    private void OnPlayAgainClicked()
+    public void OnPlayAgainClicked()
     {
         SceneManager.LoadScene("game");
     }
 
-    private void OnBackClicked()
+    public void OnBackClicked()
     {
         SceneManager.LoadScene("title");
     }

@@ -67,6 +67,7 @@ public class PlayerController : MonoBehaviour
 
     void SetEnabled(bool shouldBeEnabled)
     {
+        GetComponent<SpriteRenderer>().sprite = shouldBeEnabled ? movingSprite : stoppedSprite;
     }
 
     /// <summary>

@@ -96,10 +96,13 @@ public class SegmentSpawner : MonoBehaviour {
 				// ending
 				AddSegment (height, pointData[i].x, endPoint);
 
-				// This needs a previous point, so with a single entry i-1 is -1 and the index is
-				// out of range.
-				float x2 = ( ( pointData[i-1].x * 0.2f + pointData[i].x*0.8f + ( pointData[i].x*0.8f + endPoint*0.2f ) ) * 0.5f + pointData[i].x ) * 0.5f;
-				linePoints.Add (transform.position + new Vector3 (pointData[i-1].x*0.2f + pointData[i].x*0.8f, height - 0.2f, x));
+				// With a single entry there is no previous point, so the start lane stands in.
+				float lastX = startPoint;
+				if ( i > 0 ) {
+					lastX = pointData [i - 1].x;
+				}
+				float x2 = ( ( lastX * 0.2f + pointData[i].x*0.8f + ( pointData[i].x*0.8f + endPoint*0.2f ) ) * 0.5f + pointData[i].x ) * 0.5f;
+				linePoints.Add (transform.position + new Vector3 (lastX*0.2f + pointData[i].x*0.8f, height - 0.2f, x));
 				linePoints.Add (transform.position + new Vector3 (x2, height, x));
 				linePoints.Add (transform.position + new Vector3 (pointData[i].x*0.8f+endPoint*0.2f, height + 0.2f, x));
 			}

@@ -21,9 +21,10 @@ public class UpdateScore : MonoBehaviour
         orbsWonLastRound = data.pendingOrbs;
 
         pendingOrbs.text = "+" + data.pendingOrbs;
-        // pendingOrbs is added to the total and saved before it is zeroed.
-        data.TotalOrbs += data.pendingOrbs;
+        // pendingOrbs is zeroed before the round is added, because the TotalOrbs setter saves the
+        // total with pendingOrbs in it.
         data.pendingOrbs = 0;
+        data.TotalOrbs += orbsWonLastRound;
 
         LevelStruct level = Levels.Instance.levels[PlayerData.Player.selectedLevel];
 
