@@ -196,6 +196,7 @@ namespace UnityEngine
     /// <summary>The host's side of the engine: objects, the frame loop and scene loads.</summary>
     public static class Engine
     {
+
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly HashSet<GameObject> kept = new HashSet<GameObject>();
         internal static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
@@ -273,7 +274,7 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             frameCount++;
-            var live = Behaviours();
+            var live = Object.FindObjectsOfType<Behaviour>();
             foreach (var b in live.Where(b => !b.started))
                 if (Alive(b)) { b.started = true; Send(b, "Start"); }
             foreach (var b in live)
@@ -295,17 +296,11 @@ namespace UnityEngine
                 Load();
         }
 
-        static List<Behaviour> Behaviours()
-        {
-            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Behaviour>()).ToList();
-        }
-
         static bool Alive(Behaviour b) { return b != null && b.enabled && b.gameObject.activeInHierarchy; }
 
         static void Triggers()
         {
-            var colliders = objects.Where(o => o.activeInHierarchy)
-                .SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+            var colliders = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToList();
             var now = new HashSet<Tuple<Collider2D, Collider2D>>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
@@ -377,7 +372,7 @@ namespace UnityEngine
         /// <summary>Sends a message, such as OnApplicationQuit, to every live script.</summary>
         public static void Broadcast(string message)
         {
-            foreach (var b in Behaviours()) Send(b, message);
+            foreach (var b in Object.FindObjectsOfType<Behaviour>()) Send(b, message);
         }
     }
 }

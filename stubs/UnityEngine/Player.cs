@@ -54,7 +54,7 @@ namespace UnityEngine
 
         public static Camera main
         {
-            get { return Engine.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
+            get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled); }
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
