@@ -89,9 +89,9 @@ public class ChunkSpawner : MonoBehaviour {
         while (lastPosition < Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height)).y)
         {
             SegmentSpawner.Lane start = lastChunk.end;
-            // A candidate must start in the lane the previous chunk ended in, use one of the
-            // level's styles, and not exceed the level's difficulty.
-            List<SegmentSpawner> availableChunks = chunks.Where(x => x.start == start && currentLevel.styles.Contains(x.style) && currentLevel.difficulty >= x.difficulty).ToList();
+            // A candidate must start in the lane the previous chunk ended in, use the stage's
+            // current style, and not exceed the level's difficulty.
+            List<SegmentSpawner> availableChunks = chunks.Where(x => x.start == start && x.style == currentStyle && currentLevel.difficulty >= x.difficulty).ToList();
             if(availableChunks.Count == 0)
                 Debug.Log("No available chunks");
             lastChunk = Instantiate(availableChunks[Random.Range(0, availableChunks.Count)], new Vector2(0, lastPosition), Quaternion.identity);

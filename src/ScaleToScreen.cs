@@ -8,8 +8,8 @@ public class ScaleToScreen : MonoBehaviour
     void Start()
     {
         SpriteRenderer sr = target == null ? GetComponent<SpriteRenderer>() : target;
-        // bounds are measured once, and they already include the current scale.
-        float spriteWidth = sr.bounds.size.x;
+        // bounds are measured once, and they already include the current scale, which is taken out.
+        float spriteWidth = sr.bounds.size.x / transform.localScale.x;
 
         float worldScreenWidth = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0)).x - Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0)).x;
         // The sprite is scaled uniformly to screen width: a sprite 2 units wide on a screen 6

@@ -31,7 +31,8 @@ public class ScoreKeeper : MonoBehaviour
 
     void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     public void IncrementScore()

@@ -144,8 +144,8 @@ public class SegmentSpawner : MonoBehaviour {
 		newSegment.transform.localScale = new Vector3 (1, height, 1);
 
 		SegmentMutator mutator = newSegment.GetComponent<SegmentMutator> ();
-		// The order in segments matches the build order, so AddStar can reach the segment after
-		// point i as segments[i].
+		// The order in segments matches the build order, so AddStar can reach the segment that
+		// ends at point i, after the flat lead-in, as segments[i + 1].
 		segments.Add (mutator);
 	}
 
@@ -186,9 +186,9 @@ public class SegmentSpawner : MonoBehaviour {
 		bool shouldPickUp = pointData[i].star != StarType.NONE && pointData[i].star <= stars;
 		if ( shouldPickUp ) {
 			GameObject newStar = Instantiate (starPrefab, transform.position + new Vector3 (x, y), Quaternion.identity);
-			newStar.transform.parent = segments [i].transform.parent;
-			segments[i].Star = newStar;
-			segments [i].HasStar = true;
+			newStar.transform.parent = segments [i + 1].transform.parent;
+			segments[i + 1].Star = newStar;
+			segments [i + 1].HasStar = true;
 		}
 	}
 

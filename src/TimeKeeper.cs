@@ -86,7 +86,9 @@ public class TimeKeeper : MonoBehaviour {
 
 	private void OnDestroy()
 	{
-		music.Stop ();
+		// A duplicate is destroyed in Awake before music is assigned.
+		if (music != null)
+			music.Stop ();
 	}
 
 	private void Update()
@@ -126,7 +128,9 @@ public class TimeKeeper : MonoBehaviour {
 	}
 
 	void OnDisable () {
-		ResetColours ();
+		// A duplicate recorded no starting colours, so only the instance puts them back.
+		if (instance == this)
+			ResetColours ();
 	}
 
 	/// <summary>

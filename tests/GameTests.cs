@@ -74,6 +74,8 @@ public class GameTests
             Assert.Contains(seen[i].style, level.styles);
             Assert.True(seen[i].difficulty <= level.difficulty);
         }
+        Assert.Single(seen.Skip(1).Take(5).Select(c => c.style).Distinct());
+        Assert.NotEqual(seen[5].style, seen[6].style);
         string stars = string.Concat(seen.Skip(1).Select(c => c.collectable != null ? 'R' : "nsb"[(int)c.stars]));
         Assert.StartsWith("nsnsnsnsnsnsnsnbbbb", stars);
         Assert.True(stars.IndexOf('R') >= 15, stars);

@@ -27,7 +27,7 @@ public class PartTests
         var line = chunk.GetComponent<LineRenderer>();
         Assert.Equal(17, line.positionCount);
         Assert.Equal(new Vector3(-4, 6), line.GetPosition(16));
-        Assert.Equal(new[] { true, false, true }, chunk.segments.Take(3).Select(s => s.HasStar));
+        Assert.Equal(new[] { false, true, false, true, false, false }, chunk.segments.Select(s => s.HasStar));
         Assert.Equal(2, chunk.GetComponentsInChildren<Collect>().Length);
         Assert.Empty(rune.GetComponentsInChildren<Collect>());
         Assert.Equal(new Vector3(0, 23), Object.FindObjectsOfType<CollectableCollect>().Single().transform.position);
@@ -147,6 +147,9 @@ public class PartTests
         Assert.Contains(level.foregroundColours, c => !c.Equals(first) && Math.Abs(c.r - lines.color.r) + Math.Abs(c.g - lines.color.g) + Math.Abs(c.b - lines.color.b) < 0.1f);
         Assert.Equal(keeper.pulseWidth, line.startWidth);
         Assert.True(owner.GetComponent<AudioSource>().isPlaying);
+        Object.Instantiate(owner, Vector3.zero, Quaternion.identity);
+        Frames(1);
+        Assert.Equal(level.backgroundColour, background.color);
         owner.SetActive(false);
         Assert.Equal(new Color(1, 1, 1), lines.color);
         Assert.Equal(new Color(0, 0, 0), background.color);
