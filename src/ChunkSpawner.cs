@@ -137,15 +137,14 @@ public class ChunkSpawner : MonoBehaviour {
             {
                 if(currentLevel.styles.Count > 1)
                 {
-                    // This picks among Count - 1 values and shifts up past the current style, so
-                    // the style always changes. It assumes styles holds consecutive Style values
-                    // in ascending order.
-                    SegmentSpawner.Style newStyle = currentLevel.styles[Random.Range(0, currentLevel.styles.Count - 1)];
-                    if(newStyle >= currentStyle)
+                    // This picks among Count - 1 indices and shifts up past the current style's
+                    // index, so the style always changes to another of the level's styles.
+                    int newStyle = Random.Range(0, currentLevel.styles.Count - 1);
+                    if(newStyle >= currentLevel.styles.IndexOf(currentStyle))
                     {
                         newStyle = newStyle + 1;
                     }
-                    currentStyle = newStyle;
+                    currentStyle = currentLevel.styles[newStyle];
                 }
                 chunksWithinStage = 0;
                 stageCount++;

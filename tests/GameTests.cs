@@ -57,6 +57,7 @@ public class GameTests
         Fresh();
         Run("seed 3");
         Game();
+        Levels.Instance.levels[0].styles.Reverse();
         Find<PlayerController>().smoothing = false;
         var seen = new List<SegmentSpawner>();
         Follow(3000, i => {
@@ -79,6 +80,7 @@ public class GameTests
         string stars = string.Concat(seen.Skip(1).Select(c => c.collectable != null ? 'R' : "nsb"[(int)c.stars]));
         Assert.StartsWith("nsnsnsnsnsnsnsnbbbb", stars);
         Assert.True(stars.IndexOf('R') >= 15, stars);
+        level.styles.Reverse();
     }
 
     [Fact]
