@@ -139,12 +139,12 @@ public class ChunkSpawner : MonoBehaviour {
                 {
                     // This picks among Count - 1 indices and shifts up past the current style's
                     // index, so the style always changes to another of the level's styles.
-                    int newStyle = Random.Range(0, currentLevel.styles.Count - 1);
-                    if(newStyle >= currentLevel.styles.IndexOf(currentStyle))
+                    int newStyleIndex = Random.Range(0, currentLevel.styles.Count - 1);
+                    if(newStyleIndex >= currentLevel.styles.IndexOf(currentStyle))
                     {
-                        newStyle = newStyle + 1;
+                        newStyleIndex = newStyleIndex + 1;
                     }
-                    currentStyle = currentLevel.styles[newStyle];
+                    currentStyle = currentLevel.styles[newStyleIndex];
                 }
                 chunksWithinStage = 0;
                 stageCount++;
