@@ -11,8 +11,8 @@ public class LevelStruct
     public string leaderboardId = string.Empty;
     public string unlockAchievementId = string.Empty;
     /// <summary>
-    /// ChunkSpawner only spawns chunks whose style is in this list. When switching styles, it
-    /// expects consecutive values.
+    /// ChunkSpawner spawns each stage's chunks in one style from this list, and changes to another
+    /// entry at each stage change.
     /// </summary>
     public List<SegmentSpawner.Style> styles;
     public SegmentSpawner.Difficulty difficulty;
