@@ -51,13 +51,13 @@ public class CollectableCollect : MonoBehaviour {
 
             // Percent is the share of the target, capped at 100. Three runes give 60% of 5 and 15%
             // of 20.
-            Social.ReportProgress(ACH_5_RUNES, Mathf.Min(((float) totalCollected / 5f) * 100f, 100f), (bool success) => {
+            Social.ReportProgress(ACH_5_RUNES, Mathf.Min((totalCollected / 5f) * 100f, 100f), (bool success) => {
             });
 
-            Social.ReportProgress(ACH_20_RUNES, Mathf.Min(((float) totalCollected / 20f) * 100f, 100f), (bool success) => {
+            Social.ReportProgress(ACH_20_RUNES, Mathf.Min((totalCollected / 20f) * 100f, 100f), (bool success) => {
             });
 
-            Social.ReportProgress(ACH_48_RUNES, Mathf.Min(((float) totalCollected / 48f) * 100f, 100f), (bool success) => {
+            Social.ReportProgress(ACH_48_RUNES, Mathf.Min((totalCollected / 48f) * 100f, 100f), (bool success) => {
             });
 
             string achievementId = string.Empty;
@@ -83,7 +83,7 @@ public class CollectableCollect : MonoBehaviour {
                     break;
             }
             // Four runes on a level give 50%.
-            float percent = Mathf.Min(((float) levelCollected / 8f) * 100f, 100f);
+            float percent = Mathf.Min((levelCollected / 8f) * 100f, 100f);
 
             Social.ReportProgress(achievementId, percent, (bool success) => {
             });

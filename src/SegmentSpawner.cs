@@ -156,8 +156,8 @@ public class SegmentSpawner : MonoBehaviour {
         if (collectable != null) {
             // The collectable goes at the middle point, at height index+2. For example, 5 points
             // put it at index 2, y 4.
-            int collectableInd = (int)Mathf.Floor(pointData.Count/2);
-            GameObject newCurrency = Instantiate(collectable, transform.position + new Vector3(pointData[collectableInd].x, collectableInd+2), Quaternion.identity);
+            int collectableInd = pointData.Count / 2;
+            Instantiate(collectable, transform.position + new Vector3(pointData[collectableInd].x, collectableInd+2), Quaternion.identity);
         }
         else {
             // A collectable piece never gets stars, and a piece whose stars is NONE gets neither

@@ -98,7 +98,6 @@ namespace UnityEngine
     {
         public static float Min(float a, float b) { return Math.Min(a, b); }
         public static int Min(int a, int b) { return Math.Min(a, b); }
-        public static float Floor(float f) { return (float)Math.Floor(f); }
         public static float Clamp01(float f) { return Math.Max(0, Math.Min(1, f)); }
     }
 
