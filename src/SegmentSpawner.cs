@@ -55,11 +55,11 @@ public class SegmentSpawner : MonoBehaviour {
         
         TimeKeeper.Instance.RegisterLine(lineRenderer);
         
-        float x = 0;
+        float z = 0;
 		// Lane positions must be set before any segment or line point uses startPoint or endPoint.
 		UpdateEndPoints ();
 		AddSegment (0, startPoint, startPoint);
-		linePoints.Add (transform.position + new Vector3 (startPoint, 0, x));
+		linePoints.Add (transform.position + new Vector3 (startPoint, 0, z));
 
 		float height = 1;
 		for ( int i = 0; i < pointData.Count; i++ ) {
@@ -71,9 +71,9 @@ public class SegmentSpawner : MonoBehaviour {
                     // with startPoint 0 and a next x of 4, x1 is 0.2 and the third point sits at
                     // 0.8.
                     float x1 = (startPoint*0.9f + pointData[i].x*0.1f + startPoint) * 0.5f;
-                    linePoints.Add (transform.position + new Vector3 (startPoint, height - 0.2f, x));
-					linePoints.Add (transform.position + new Vector3 (x1, height, x));
-					linePoints.Add (transform.position + new Vector3 (startPoint*0.8f + pointData[i].x*0.2f, height + 0.2f, x));
+                    linePoints.Add (transform.position + new Vector3 (startPoint, height - 0.2f, z));
+					linePoints.Add (transform.position + new Vector3 (x1, height, z));
+					linePoints.Add (transform.position + new Vector3 (startPoint*0.8f + pointData[i].x*0.2f, height + 0.2f, z));
 				}
 				height++;
 			}
@@ -89,9 +89,9 @@ public class SegmentSpawner : MonoBehaviour {
 				// Blends the entry and exit points near the corner with the corner itself. For
 				// example, lastX 0, x 4 and next x 0 give 2.2, then 3.1.
 				float x2 = ((lastX * 0.2f + pointData[i].x * 0.8f + (pointData[i].x * 0.8f + pointData[i+1].x*0.2f)) * 0.5f + pointData[i].x) * 0.5f;
-                linePoints.Add (transform.position + new Vector3 (lastX * 0.2f + pointData[i].x*0.8f, height - 0.2f, x));
-				linePoints.Add (transform.position + new Vector3 (x2, height, x));           
-				linePoints.Add (transform.position + new Vector3 (pointData[i].x*0.8f+pointData[i+1].x*0.2f, height + 0.2f, x));
+                linePoints.Add (transform.position + new Vector3 (lastX * 0.2f + pointData[i].x*0.8f, height - 0.2f, z));
+				linePoints.Add (transform.position + new Vector3 (x2, height, z));           
+				linePoints.Add (transform.position + new Vector3 (pointData[i].x*0.8f+pointData[i+1].x*0.2f, height + 0.2f, z));
 			} else {
 				// ending
 				AddSegment (height, pointData[i].x, endPoint);
@@ -102,9 +102,9 @@ public class SegmentSpawner : MonoBehaviour {
 					lastX = pointData [i - 1].x;
 				}
 				float x2 = ( ( lastX * 0.2f + pointData[i].x*0.8f + ( pointData[i].x*0.8f + endPoint*0.2f ) ) * 0.5f + pointData[i].x ) * 0.5f;
-				linePoints.Add (transform.position + new Vector3 (lastX*0.2f + pointData[i].x*0.8f, height - 0.2f, x));
-				linePoints.Add (transform.position + new Vector3 (x2, height, x));
-				linePoints.Add (transform.position + new Vector3 (pointData[i].x*0.8f+endPoint*0.2f, height + 0.2f, x));
+				linePoints.Add (transform.position + new Vector3 (lastX*0.2f + pointData[i].x*0.8f, height - 0.2f, z));
+				linePoints.Add (transform.position + new Vector3 (x2, height, z));
+				linePoints.Add (transform.position + new Vector3 (pointData[i].x*0.8f+endPoint*0.2f, height + 0.2f, z));
 			}
 			height++;
 		}
@@ -114,11 +114,11 @@ public class SegmentSpawner : MonoBehaviour {
 		// runs straight on to the final point.
 		if ( pointData.Count > 1 ) {
 			float x3 = ( ( pointData[pointData.Count-1].x * 0.2f + endPoint*0.8f + ( endPoint*0.8f + endPoint*0.2f ) ) * 0.5f + endPoint ) * 0.5f;
-			linePoints.Add (transform.position + new Vector3 (pointData[pointData.Count-1].x*0.2f + endPoint*0.8f, height - 0.2f, x));
-			linePoints.Add (transform.position + new Vector3 (x3, height, x));
-			linePoints.Add (transform.position + new Vector3 (endPoint, height + 0.2f, x));         
+			linePoints.Add (transform.position + new Vector3 (pointData[pointData.Count-1].x*0.2f + endPoint*0.8f, height - 0.2f, z));
+			linePoints.Add (transform.position + new Vector3 (x3, height, z));
+			linePoints.Add (transform.position + new Vector3 (endPoint, height + 0.2f, z));         
 		}
-		linePoints.Add (transform.position + new Vector3 (endPoint, height + 1, x));
+		linePoints.Add (transform.position + new Vector3 (endPoint, height + 1, z));
 
 
 		lineRenderer.positionCount = linePoints.Count;
@@ -236,25 +236,25 @@ public class SegmentSpawner : MonoBehaviour {
 		Gizmos.color = Color.red;
 		Gizmos.matrix = Matrix4x4.TRS (transform.position, transform.rotation, transform.localScale);
 
-		float x = 0;
+		float height = 0;
 		AddGizmoSegment (0, startPoint, startPoint, StarType.NONE);
-		x++;
+		height++;
 		for ( int i = 0; i < pointData.Count; i++ ) {
 			Gizmos.color = Color.red;
 			if ( i == 0 ) {
-				AddGizmoSegment (x, startPoint, pointData[i].x, pointData[i].star);
-				x++;
+				AddGizmoSegment (height, startPoint, pointData[i].x, pointData[i].star);
+				height++;
 			}
 
 			if ( i < pointData.Count - 1 ) {
-				AddGizmoSegment (x, pointData[i].x, pointData[i+1].x, pointData[i+1].star);
+				AddGizmoSegment (height, pointData[i].x, pointData[i+1].x, pointData[i+1].star);
 			} else {
-				AddGizmoSegment (x, pointData[i].x, endPoint, StarType.NONE);
+				AddGizmoSegment (height, pointData[i].x, endPoint, StarType.NONE);
 			}
-			x++;
+			height++;
 		}
 
-		AddGizmoSegment (x, endPoint, endPoint, StarType.NONE);
+		AddGizmoSegment (height, endPoint, endPoint, StarType.NONE);
 	}
 
 	void AddGizmoSegment (float startHeight, float startX, float endX, StarType starType) {
