@@ -4,7 +4,7 @@ using UnityEngine;
 /// level and id are not set in the Inspector. Levels.Awake fills them from list positions.
 /// </summary>
 [System.Serializable]
-public class Collectable : object {
+public class Collectable {
     public Sprite Icon;
     [HideInInspector]
     public bool IsCollected;
@@ -12,8 +12,4 @@ public class Collectable : object {
     public int level;
     [HideInInspector]
     public int id;
-
-    public Collectable()
-    {
-    }
 }
