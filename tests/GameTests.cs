@@ -12,7 +12,7 @@ public class GameTests
     static float CameraY { get { return Camera.main.transform.position.y; } }
 
     [Fact]
-    public void J1_FirstTouchStartsTheRunAndTheCameraClimbsFaster()
+    public void FirstTouchStartsTheRunAndTheCameraClimbsFaster()
     {
         Game();
         Frames(30);
@@ -26,7 +26,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J2_PlayerFollowsTouchAndMouseWithItsSpriteAndHeading()
+    public void PlayerFollowsTouchAndMouseWithItsSpriteAndHeading()
     {
         Game();
         var player = Find<PlayerController>();
@@ -52,7 +52,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J3_ChunksJoinLanesFitTheLevelCoverTheScreenAndCarryStarsAndTheRune()
+    public void ChunksJoinLanesFitTheLevelCoverTheScreenAndCarryStarsAndTheRune()
     {
         Fresh();
         Run("seed 3");
@@ -84,7 +84,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J5_StrikesShowOnTheIndicatorAndThreeMissesEndTheRun()
+    public void StrikesShowOnTheIndicatorAndThreeMissesEndTheRun()
     {
         Fresh();
         Game();
@@ -117,7 +117,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J6_AnOrbPickedUpScoresAndGoes()
+    public void AnOrbPickedUpScoresAndGoes()
     {
         Game();
         var player = Find<PlayerController>();
@@ -134,7 +134,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J7_ARunePickedUpIsSavedShownCountedAndReported()
+    public void ARunePickedUpIsSavedShownCountedAndReported()
     {
         Fresh();
         Game();
@@ -163,7 +163,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J8_ResultsAddTheRoundAndKeepTheBestScore()
+    public void ResultsAddTheRoundAndKeepTheBestScore()
     {
         Fresh();
         int balance = PlayerData.Player.TotalOrbs;
@@ -180,7 +180,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J9_AFinishedAdAddsThirtyPercentOnceAndASkippedOneNothing()
+    public void AFinishedAdAddsThirtyPercentOnceAndASkippedOneNothing()
     {
         Program.Boot();
         PlayerData.Player.pendingOrbs = 17;
@@ -202,7 +202,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J10_TheBalanceTextFollowsTheTotal()
+    public void TheBalanceTextFollowsTheTotal()
     {
         Program.Boot();
         Assert.Equal(PlayerData.Player.TotalOrbs.ToString(), Named<Text>("balance").text);
@@ -211,7 +211,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J11_CollectedRunesShowBrighterAndTheNewOnePulsesOnce()
+    public void CollectedRunesShowBrighterAndTheNewOnePulsesOnce()
     {
         Fresh();
         PlayerData.Player.SetCollectableCollected(0, 2);
@@ -225,7 +225,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J12_TheAchievementsButtonOpensTheUiSigningInFirst()
+    public void TheAchievementsButtonOpensTheUiSigningInFirst()
     {
         Program.Boot();
         string shown = null;
@@ -237,7 +237,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J14_ScenesChangeWithFadesAndButtons()
+    public void ScenesChangeWithFadesAndButtons()
     {
         Program.Boot();
         Run("press start");

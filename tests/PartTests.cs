@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 public class PartTests
 {
     [Fact]
-    public void J4_AChunkBuildsItsSegmentsLineStarsRuneAndGizmos()
+    public void AChunkBuildsItsSegmentsLineStarsRuneAndGizmos()
     {
         Program.Boot();
         var chunk = Object.Instantiate(Program.chunks[1], Vector3.zero, Quaternion.identity);
@@ -44,7 +44,7 @@ public class PartTests
     }
 
     [Fact]
-    public void J13_PlayGamesSignsInOnceThroughTheFactorysClient()
+    public void PlayGamesSignsInOnceThroughTheFactorysClient()
     {
         Program.Boot();
         var platform = PlayGamesPlatform.instance;
@@ -62,7 +62,7 @@ public class PartTests
     static PlayerData NewStart() { return (PlayerData)Activator.CreateInstance(typeof(PlayerData), true); }
 
     [Fact]
-    public void J15_ProgressIsSavedAndReadBackAndLevelsApplyIt()
+    public void ProgressIsSavedAndReadBackAndLevelsApplyIt()
     {
         PlayerPrefs.DeleteAll();
         var data = PlayerData.Player;
@@ -118,7 +118,7 @@ public class PartTests
     }
 
     [Fact]
-    public void J16_TimeKeeperColoursMaterialsCyclesPulsesAndRestores()
+    public void TimeKeeperColoursMaterialsCyclesPulsesAndRestores()
     {
         Program.Boot();
         Open("empty");
@@ -158,7 +158,7 @@ public class PartTests
     }
 
     [Fact]
-    public void J17_DisplayHelpersScaleSortAndDestroy()
+    public void DisplayHelpersScaleSortAndDestroy()
     {
         Open("empty");
         var camera = new GameObject("camera").AddComponent<Camera>();
